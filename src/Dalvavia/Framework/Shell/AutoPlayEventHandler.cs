@@ -1,0 +1,7 @@
+namespace Dalvavia.Framework.Shell
+{
+    /// <summary>
+    /// Method that handle autoplay event.
+    /// </summary>
+    public delegate void AutoPlayEventHandler(object sender, AutoPlayEventArgs args);
+}
