@@ -150,6 +150,35 @@ namespace MediaCenterLauncher
 			return result2;
 		}
 
+		public static bool TryLaunch(string command)
+		{
+			if (string.IsNullOrEmpty(command))
+			{
+				return false;
+			}
+			// The program is the quoted part when the command starts with a quote, else the text
+			// up to the first space; the rest are its arguments.
+			int start = command[0] == '"' ? 1 : 0;
+			int end = command.IndexOf(start == 1 ? '"' : ' ', start);
+			if (end < 0)
+			{
+				end = command.Length;
+			}
+			string arguments = end < command.Length ? command.Substring(end + 1).Trim() : string.Empty;
+			try
+			{
+				using (Process process = Process.Start(new ProcessStartInfo(Environment.ExpandEnvironmentVariables(command.Substring(start, end - start)), arguments)))
+				{
+					return process != null;
+				}
+			}
+			catch
+			{
+				// A program that fails to start is reported as false, as TryEnterFullScreen does.
+				return false;
+			}
+		}
+
 		public static bool LaunchAndWait(Guid applicationId, Guid entryPointId, string argument)
 		{
 			// The executable path is expanded from environment variables first, so it follows the

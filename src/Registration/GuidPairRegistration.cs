@@ -63,6 +63,11 @@ namespace Registration
             return SetMediaCenterProtocolHandlers(_windowsMediaCenter, _windowsMediaCenterSlideShow);
         }
 
+        public static bool EnsureRegistered(Guid windowsMediaCenter, Guid windowsMediaCenterSlideShow)
+        {
+            return SetMediaCenterProtocolHandlers(windowsMediaCenter, windowsMediaCenterSlideShow);
+        }
+
         public static bool SetMediaCenterProtocolHandlers(Guid windowsMediaCenter, Guid windowsMediaCenterSlideShow)
         {
             if (Guid.Empty == windowsMediaCenter || Guid.Empty == windowsMediaCenterSlideShow)
