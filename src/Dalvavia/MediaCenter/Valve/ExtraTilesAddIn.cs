@@ -140,9 +140,13 @@ namespace ServiceControl
 				}
 				cmd -= sessionId;
 			}
-			// Wait until the service status is running.
+			// Wait until the service status is running. On a timeout the check below decides.
 			if ( ServiceControllerStatus.Running != serviceController.Status )
-				serviceController.WaitForStatus( ServiceControllerStatus.Running, new TimeSpan( 0, 0, 5 ) );
+				try
+				{
+					serviceController.WaitForStatus( ServiceControllerStatus.Running, new TimeSpan( 0, 0, 5 ) );
+				}
+				catch ( System.ServiceProcess.TimeoutException ) { }
 			// Check, once more is the service is ready to accept commands.
 			if ( ( ServiceControllerStatus.Running == serviceController.Status ) && ( 128 <= cmd ) && ( 256 >= cmd ) )
 				serviceController.ExecuteCommand( cmd );

@@ -141,7 +141,7 @@ namespace Dalvavia.MediaCenter.Valve
             Point point = prime.Bounds.Location;
             // Places the window topmost at the target screen's origin and sizes it to that
             // screen's full bounds.
-            WinApi.SetWindowPos(new HandleRef(this, handle), WinApi.HWND_TOPMOST, point.X, point.Y, prime.Bounds.Width, prime.Bounds.Height, 68U);
+            WinApi.SetWindowPos(new HandleRef(this, handle), WinApi.HWND_TOPMOST, point.X, point.Y, prime.Bounds.Width, prime.Bounds.Height, 64U);
             IntPtr style = WinApi.GetWindowLongPtr(handle, -16);
             // Clears one style bit with the mask 0xFFFBFFFF to drop the resizable frame; the cast
             // keeps only the low 32 bits of the style.

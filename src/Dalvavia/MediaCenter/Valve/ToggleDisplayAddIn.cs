@@ -65,7 +65,7 @@ namespace Dalvavia.MediaCenter.Valve
 						"Connect a secondary display before continuing. \n\nWARNING: IF YOU ARE NOT SURE THEN YOU SHOULD STOP NOW!",
 						 null, new Object[] { DialogButtons.Yes, DialogButtons.No },
 						 30, true, null );
-					if ( DialogResult.Cancel != result )
+					if ( DialogResult.Yes != result )
 						return;
 				}
 				// Get the maximized WMP9 player.
@@ -154,7 +154,7 @@ namespace Dalvavia
 		private const Int32 FullScreenStyle = 0x16000000;
 		private const Int64 StyleMask = 0xFE0BFFFF;
 		private const UInt32 SwpResizeFlags = 0x0064;
-		private const UInt32 SwpMoveFlags = 0x0464;
+		private const UInt32 SwpMoveFlags = 0x0460;
 
 		/// <summary>
 		/// Moves any window to a specific monitor

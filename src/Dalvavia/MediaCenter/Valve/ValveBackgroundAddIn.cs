@@ -40,16 +40,25 @@ namespace Dalvavia.MediaCenter.Valve
 		/// </summary>
 		private ManualResetEvent mre;
 		/// <summary>
-		/// Runs when the host shuts down. A null event means Launch is not waiting, and nothing
-		/// happens.
+		/// Set by Uninitialize, so an event that Launch creates afterwards starts set.
+		/// </summary>
+		private Boolean uninitialized;
+		private readonly Object mreLock = new Object();
+		/// <summary>
+		/// Runs when the host shuts down. A null event means Launch is not waiting yet; the flag
+		/// then keeps it from waiting.
 		/// </summary>
 		public override void Uninitialize ()
 		{
-			if ( mre != null )
+			lock ( mreLock )
 			{
-				mre.Set();
-				mre.Close();
-				mre = null;
+				uninitialized = true;
+				if ( mre != null )
+				{
+					mre.Set();
+					mre.Close();
+					mre = null;
+				}
 			}
 		}
 		#endregion
@@ -68,8 +77,11 @@ namespace Dalvavia.MediaCenter.Valve
 				// The entry id comes from StartupLaunchAddIn's attribute, so the registration
 				// checked here is the start-up entry, not this background entry.
 				var entryId = MediaCenterAddIn.GetEntryId<StartupLaunchAddIn>().EntryPointId;
+				// Under the lock, so an Uninitialize that came first leaves the event set.
+				lock ( mreLock )
+					this.mre = new ManualResetEvent( uninitialized );
 				// Declared within method-scope so the ManualResetEvent is preserved.
-				using ( this.mre = new ManualResetEvent( false ) )
+				using ( this.mre )
 				// Recheck (and fix) auto-startup registration.
 				using ( var startup = new GuidPairRegistration( appId , entryId ) )
 				using ( var autoPlay = new AutoPlay( true ) )
