@@ -239,7 +239,7 @@ namespace Dalvavia.Framework.Shell
 		{
 			// Runs during COM registration and needs write access to the local machine hive. The
 			// key must already exist.
-			using ( RegistryKey key = Registry.LocalMachine.OpenSubKey( "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\explorer\\AutoPlayHandlers\\CancelAutoPlay\\CLSID", true ) )
+			using ( RegistryKey key = Registry.LocalMachine.OpenSubKey( CancelAutoPlayKeyPath, true ) )
 			{
 				key.SetValue( t.GUID.ToString( StringResources.StringLookup.GetString( 4588 ) ).ToUpper(), String.Empty );
 			}
@@ -252,7 +252,7 @@ namespace Dalvavia.Framework.Shell
 		[ComUnregisterFunction]
 		public static void UnregisterHandler( Type t )
 		{
-			using ( RegistryKey key = Registry.LocalMachine.OpenSubKey( "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\explorer\\AutoPlayHandlers\\CancelAutoPlay\\CLSID", true ) )
+			using ( RegistryKey key = Registry.LocalMachine.OpenSubKey( CancelAutoPlayKeyPath, true ) )
 			{
 				// DeleteValue throws if the value is not present.
 				key.DeleteValue( t.GUID.ToString( StringResources.StringLookup.GetString( 4774 ) ).ToUpper() );

@@ -87,7 +87,7 @@ namespace ServiceControl
 		/// </summary>
 		public ValveServiceController()
 		{
-			serviceController = new ServiceController( "YammmValveSvc" );
+			serviceController = new ServiceController( ServiceName );
 		}
 		/// <summary>
 		/// Destructor.

@@ -127,7 +127,7 @@ namespace Dalvavia.MediaCenter.Valve
 						return false;
 				}
 				// CreateSubKey opens the key, or creates it when it is missing.
-				RegistryKey regKey = Registry.CurrentUser.CreateSubKey( "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Media Center\\Extensions" );
+				RegistryKey regKey = Registry.CurrentUser.CreateSubKey( ExtensionsKeyPath );
 				try
 				{
 					// Set the default page to Home page.
