@@ -110,33 +110,31 @@ namespace MediaCenterLauncher
 
 		public static bool TryEnterFullScreen()
 		{
-			bool result = false;
-			bool result2;
 			try
 			{
 				AddInHost current = AddInHost.Current;
 				if (current == null)
 				{
-					result2 = false;
+					return false;
 				}
 				else
 				{
 					MediaCenterEnvironment mediaCenterEnvironment = current.MediaCenterEnvironment;
 					if (mediaCenterEnvironment == null)
 					{
-						result2 = false;
+						return false;
 					}
 					else
 					{
 						MediaExperience mediaExperience = mediaCenterEnvironment.MediaExperience;
 						if (mediaExperience == null)
 						{
-							result2 = false;
+							return false;
 						}
 						else
 						{
 							mediaExperience.GoToFullScreen();
-							result2 = true;
+							return true;
 						}
 					}
 				}
@@ -145,9 +143,8 @@ namespace MediaCenterLauncher
 			{
 				// Any failure reading the host, environment or media experience, or entering full
 				// screen, is reported as false rather than thrown.
-				return result;
+				return false;
 			}
-			return result2;
 		}
 
 		public static bool TryLaunch(string command)
