@@ -10,23 +10,23 @@ namespace Registration
     /// </summary>
     internal class GuidPairRegistration : IDisposable
     {
-        private readonly Guid _windowsMediaCenter;
+        private readonly Guid _applicationId;
 
-        private readonly Guid _windowsMediaCenterSlideShow;
+        private readonly Guid _entryPointId;
 
         private bool _disposed;
 
-        public GuidPairRegistration(Guid windowsMediaCenter, Guid windowsMediaCenterSlideShow)
+        public GuidPairRegistration(Guid applicationId, Guid entryPointId)
         {
             // Empty identifiers are rejected up front so that no empty pair can ever reach the
             // registry.
-            if (Guid.Empty == windowsMediaCenter || Guid.Empty == windowsMediaCenterSlideShow)
+            if (Guid.Empty == applicationId || Guid.Empty == entryPointId)
             {
                 throw new ArgumentOutOfRangeException();
             }
 
-            _windowsMediaCenter = windowsMediaCenter;
-            _windowsMediaCenterSlideShow = windowsMediaCenterSlideShow;
+            _applicationId = applicationId;
+            _entryPointId = entryPointId;
         }
 
         ~GuidPairRegistration()
@@ -48,7 +48,7 @@ namespace Registration
                 // and just marks the object disposed.
                 if (disposing)
                 {
-                    SetMediaCenterProtocolHandlers(_windowsMediaCenter, _windowsMediaCenterSlideShow);
+                    SetMediaCenterProtocolHandlers(_applicationId, _entryPointId);
                 }
 
                 _disposed = true;
@@ -60,17 +60,17 @@ namespace Registration
         /// </summary>
         public bool IsRegistered()
         {
-            return SetMediaCenterProtocolHandlers(_windowsMediaCenter, _windowsMediaCenterSlideShow);
+            return SetMediaCenterProtocolHandlers(_applicationId, _entryPointId);
         }
 
-        public static bool EnsureRegistered(Guid windowsMediaCenter, Guid windowsMediaCenterSlideShow)
+        public static bool EnsureRegistered(Guid applicationId, Guid entryPointId)
         {
-            return SetMediaCenterProtocolHandlers(windowsMediaCenter, windowsMediaCenterSlideShow);
+            return SetMediaCenterProtocolHandlers(applicationId, entryPointId);
         }
 
-        public static bool SetMediaCenterProtocolHandlers(Guid windowsMediaCenter, Guid windowsMediaCenterSlideShow)
+        public static bool SetMediaCenterProtocolHandlers(Guid applicationId, Guid entryPointId)
         {
-            if (Guid.Empty == windowsMediaCenter || Guid.Empty == windowsMediaCenterSlideShow)
+            if (Guid.Empty == applicationId || Guid.Empty == entryPointId)
             {
                 throw new ArgumentOutOfRangeException();
             }
@@ -79,22 +79,22 @@ namespace Registration
             // The "B" format gives braced text, for example
             // {xxxxxxxx-xxxx-xxxx-xxxx-xxxxxxxxxxxx}.
             return SetMediaCenterProtocolHandlers(
-                windowsMediaCenter.ToString("B"),
-                windowsMediaCenterSlideShow.ToString("B"));
+                applicationId.ToString("B"),
+                entryPointId.ToString("B"));
         }
 
-        private static bool SetMediaCenterProtocolHandlers(string windowsMediaCenter, string windowsMediaCenterSlideShow)
+        private static bool SetMediaCenterProtocolHandlers(string applicationId, string entryPointId)
         {
-            if (null == windowsMediaCenter || null == windowsMediaCenterSlideShow)
+            if (null == applicationId || null == entryPointId)
             {
                 throw new ArgumentOutOfRangeException();
             }
 
             // Creates the key under the current user when it is missing, so no elevation is
             // needed, and overwrites any earlier value.
-            using (RegistryKey ks = Registry.CurrentUser.CreateSubKey(@"Software\Classes"))
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Classes"))
             {
-                ks.SetValue(@"ms-media-stream-id", string.Format("MCEWMDRMNDBoost;{0};{1}", windowsMediaCenter, windowsMediaCenterSlideShow));
+                key.SetValue(@"ms-media-stream-id", string.Format("MCEWMDRMNDBoost;{0};{1}", applicationId, entryPointId));
             }
 
             return true;
