@@ -57,7 +57,7 @@ namespace Dalvavia.MediaCenter.Valve.Tests
 		}
 
 		[Fact]
-		public void DisposeIsRegisteredAndEnsureRegisteredWritePair()
+		public void DisposeRegisterAndEnsureRegisteredWritePair()
 		{
 			Harness.ClearStreamId();
 			new GuidPairRegistration( First, Second ).Dispose();
@@ -65,7 +65,7 @@ namespace Dalvavia.MediaCenter.Valve.Tests
 			Harness.ClearStreamId();
 			using ( var registration = new GuidPairRegistration( First, Second ) )
 			{
-				Assert.True( registration.IsRegistered() );
+				Assert.True( registration.Register() );
 				Assert.Equal( Expected, Harness.StreamId() );
 			}
 			Harness.ClearStreamId();

@@ -56,9 +56,9 @@ namespace Registration
         }
 
         /// <summary>
-        /// Despite the name, this writes the value every time and always returns true.
+        /// Writes the value every time and always returns true.
         /// </summary>
-        public bool IsRegistered()
+        public bool Register()
         {
             return SetMediaCenterProtocolHandlers(_applicationId, _entryPointId);
         }

@@ -93,7 +93,7 @@ namespace Dalvavia.MediaCenter.Valve
 					this.mre.WaitOne();
 					// Runs after the wait, just before the using blocks remove AutoPlay from the
 					// table and dispose the registration.
-					startup.IsRegistered();
+					startup.Register();
 				}
 			}
 			catch ( Exception ex )
