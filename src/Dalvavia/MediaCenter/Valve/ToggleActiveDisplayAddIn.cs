@@ -108,7 +108,7 @@ namespace Dalvavia.MediaCenter.Valve
         }
 
         /// See http://social.msdn.microsoft.com/Forums/en-US/ce318e08-a667-4e1d-89c6-79166fa58fdd/screen44-allscreens-is-doubled-in-system-array?forum=csharpgeneral
-        private Screen GetNvW()
+        private Screen GetNvSettingsScreen()
         {
             IntPtr handle = WinApi.FindWindow("NVSettingsMainWindowClass", IntPtr.Zero);
             if (IntPtr.Zero == handle)

@@ -110,12 +110,12 @@ namespace Dalvavia.MediaCenter.Valve
 			}
 		}
 		#endregion
-		#region set_StartupParam_MC2
+		#region SetDefaultPage
 		/// <summary>
 		/// Set the default page to Media Center Home page. Only works on Media Center 2.
 		/// </summary>
 		/// <returns>True if success.</returns>
-		private Boolean Startup_set()
+		private Boolean SetDefaultPage()
 		{
 			try
 			{
